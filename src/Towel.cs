@@ -91,6 +91,7 @@ public class Towel : MonoBehaviour
                 {   
                     // The second pass unlocks the next buttons instead of another tool, and it
                     // hides the bar.
+                    SoundManager.Instance.StopInGameLoop();
                     towel2Button.GetComponent<UIButton>().isEnabled = false;
                     towel2Button.GetComponent<TweenScale>().enabled = false;
                     this.gameObject.SetActive(false);
