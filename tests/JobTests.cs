@@ -105,11 +105,11 @@ public class JobTests
             Touch(scene.shower.gameObject, scene.waterDrops, Stay);
         }
         gameManager.PauseGame();
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal((0f, true), (Time.timeScale, gameManager.isPaused));
         RunFor(2f);
         Check("treatment 1");
         gameManager.UnPauseGame();
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal((1f, false), (Time.timeScale, gameManager.isPaused));
         RunFor(1.05f);
         Check("treatment 2");
 
@@ -158,22 +158,27 @@ public class JobTests
         GameObject shower = scene.shower.gameObject;
         scene.PlayUntil("shower");
         Tap(scene.showerButton, shower);
+        Check("shower emits False");
         Press(shower, true);
-        Check("loop sound showerSound; waterImg shown; showerGesture hidden");
+        Press(shower, false);
+        Check("shower emits False; loop sound stopped; waterImg hidden");
+        Press(shower, true);
+        Check("shower emits True; loop sound showerSound; waterImg shown; showerGesture hidden");
         Touch(shower, scene.waterDrops, Stay);
         Touch(shower, scene.soapLayer, Stay);
         Check("waterDrops alpha 0.005; dirt alpha 0.99; soapLayer alpha 0.995; bar value 0.005");
         Assert.Equal(249, Rub(shower, Stay, scene.waterDrops));
-        Check($"treatment 2; {On("towelButton")}; {Off("showerButton")}; shower x 0.6; waterImg hidden; bar value 0");
+        Check($"treatment 2; {On("towelButton")}; {Off("showerButton")}; shower x 0.6; waterImg hidden; bar value 0; "
+            + "shower emits False; loop sound stopped; shine bursts 51");
 
         scene.PlayUntil("shower 2");
         Tap(scene.shower2Button, shower);
         Press(shower, true);
         Touch(shower, scene.mudMask, Stay);
-        Check("mudMask alpha 0.995; waterDrops alpha 0.005");
+        Check("mudMask alpha 0.995; waterDrops alpha 0.005; bar value 0.005; shower shown");
         Rub(shower, Stay, scene.mudMask);
-        Check($"{On("towel2Button")}; {Off("shower2Button")}; "
-            + "shower hidden; shower x 0.48; bar value 0; loop sound stopped");
+        Check($"{On("towel2Button")}; {Off("shower2Button")}; shower hidden; shower x 0.48; bar value 0; "
+            + "loop sound stopped; waterImg hidden; shine bursts 56");
     }
 
     [Fact]
@@ -275,21 +280,29 @@ public class JobTests
         GameObject brush = scene.shiningBrush.gameObject;
         scene.PlayUntil("shining brush");
         Press(brush, true);
+        Check("loop sound maskSound; shiningBrushGesture hidden");
+        Press(brush, false);
+        Check("loop sound stopped");
+        Press(brush, true);
         Touch(brush, scene.shiningMask, Stay);
-        Check("loop sound maskSound; shiningBrushGesture hidden; shiningMask alpha 0.005; shiningDrop alpha 0.996; "
-            + "bar value 0.005");
+        Check("shiningMask alpha 0.005; shiningDrop alpha 0.996; bar value 0.005");
         Rub(brush, Stay, scene.shiningMask);
         Check("shiningBrush hidden; shiningDrop hidden; shiningMask hidden; stainingMark hidden; nextButton2 shown; "
-            + $"{On("mudMaskButton")}; bar value 0; loop sound stopped");
+            + $"{On("mudMaskButton")}; bar value 0; loop sound stopped; shine bursts 54");
     }
 
     [Fact]
     public void MudMaskPaintsThenHandsOnToTheSecondShower()
     {
+        GameObject brush = scene.mudMaskBrush.gameObject;
         scene.PlayUntil("mud mask");
-        Use(scene.mudMaskButton, scene.mudMaskBrush.gameObject, Stay, scene.mudMask);
-        Check($"mudMaskGesture hidden; mudMask alpha 1; treatment 1; {Off("mudMaskButton")}; "
-            + $"{On("shower2Button")}; mudMaskBrush hidden; mudMaskBrush x 0.48; bar value 0");
+        Tap(scene.mudMaskButton, brush);
+        Press(brush, true);
+        Touch(brush, scene.mudMask, Stay);
+        Check("mudMaskGesture hidden; mudMask alpha 0.005; bar value 0.005");
+        Rub(brush, Stay, scene.mudMask);
+        Check($"mudMask alpha 1; treatment 1; {Off("mudMaskButton")}; {On("shower2Button")}; mudMaskBrush hidden; "
+            + "mudMaskBrush x 0.48; bar value 0; shine bursts 55");
     }
 
     [Fact]
@@ -300,13 +313,16 @@ public class JobTests
         Tap(scene.massageButton, hand);
         Press(hand, true);
         Check("loop sound massageSound");
+        Press(hand, false);
+        Check("loop sound stopped");
+        Press(hand, true);
         for (int i = 0; i < 33; i++)
         {
             Touch(hand, scene.massageBarInc, Enter);
         }
         Check("timeBar value 0.99; massageHand shown");
         Touch(hand, scene.massageBarInc, Enter);
-        Check("timeBar value 0; timeBar hidden; pressureStones shown; massageHand hidden; loop sound stopped");
+        Check("timeBar value 0; timeBar hidden; pressureStones shown; massageHand hidden; shine bursts 58; loop sound stopped");
     }
 
     [Fact]
@@ -314,27 +330,27 @@ public class JobTests
     {
         scene.PlayUntil("pressure stones");
         GameObject stone = scene.stones[0].gameObject;
-        Press(scene.stones[1].gameObject, true);
-        Check("stoneGesture hidden; redCircle2 shown; redCircle1 hidden");
-        Press(stone, true);
+        for (int i = 1; i <= 5; i++)
+        {
+            Press(scene.stones[i - 1].gameObject, true);
+            Check($"stoneGesture hidden; redCircle{i} shown");
+        }
         Press(stone, false);
-        Check("redCircle1 hidden; redCircle2 hidden");
+        Check("redCircle1 hidden; redCircle2 hidden; redCircle3 hidden; redCircle4 hidden; redCircle5 hidden");
 
         Touch(stone, scene.stonePlaces[1], Stay);
         Check("stone1 collider True; stoneHolder1 drag True; stones counted 0");
-        Touch(stone, scene.stonePlaces[0], Stay);
-        Check("stone1 collider False; stonePlace1 collider False; stoneHolder1 drag False; stones counted 1");
-        RunFor(1f);
-        Check("stone1 x 0.1");
-        for (int i = 1; i < 5; i++)
+        for (int i = 1; i <= 5; i++)
         {
-            Touch(scene.stones[i].gameObject, scene.stonePlaces[i], Stay);
+            Touch(scene.stones[i - 1].gameObject, scene.stonePlaces[i - 1], Stay);
+            Check($"stone{i} collider False; stonePlace{i} collider False; stoneHolder{i} drag False; stones counted {i}");
         }
-        Engine.RunFrame(Step);
+        RunFor(1f);
+        Check("stone1 x 0.1; stone2 x 0.2; stone3 x 0.3; stone4 x 0.4; stone5 x 0.5; timeBar shown");
         // Each of the five stones' scripts adds 0.0007 a frame.
-        Check("timeBar shown; timeBar value 0.004");
-        Assert.Equal(285, Rub(scene.pressureStones, Stay));
-        Check("tattooGrid shown; timeBar hidden; pressureStones hidden; stones counted 0");
+        Check("timeBar value 0.175");
+        Assert.Equal(236, Rub(scene.pressureStones, Stay));
+        Check("tattooGrid shown; timeBar hidden; pressureStones hidden; stones counted 0; shine bursts 59");
     }
 
     [Fact]
@@ -384,26 +400,29 @@ public class JobTests
     [Fact]
     public void RubbingWithoutPressingChangesNothing()
     {
-        Tap(scene.soapButton, scene.soap.gameObject);
-        Press(scene.soap.gameObject, true);
-        Press(scene.soap.gameObject, false);
-        Touch(scene.soap.gameObject, scene.soapLayer, Stay);
+        Rest(scene.soapButton, scene.soap.gameObject, scene.soapLayer);
         Check("soapLayer alpha 0");
         scene.PlayUntil("shower");
-        Tap(scene.showerButton, scene.shower.gameObject);
-        Touch(scene.shower.gameObject, scene.waterDrops, Stay);
+        Rest(scene.showerButton, scene.shower.gameObject, scene.waterDrops);
         Touch(scene.shower.gameObject, scene.soapLayer, Stay);
         Check("waterDrops alpha 0; soapLayer alpha 1");
         scene.PlayUntil("towel");
-        Tap(scene.towelButton, scene.towel.gameObject);
-        Touch(scene.towel.gameObject, scene.waterDrops, Stay);
+        Rest(scene.towelButton, scene.towel.gameObject, scene.waterDrops);
         Check("waterDrops alpha 1.25");
         scene.PlayUntil("shining brush");
-        Touch(scene.shiningBrush.gameObject, scene.shiningMask, Stay);
+        Rest(scene.shiningButton, scene.shiningBrush.gameObject, scene.shiningMask);
         Check("shiningMask alpha 0");
         scene.PlayUntil("mud mask");
-        Tap(scene.mudMaskButton, scene.mudMaskBrush.gameObject);
-        Touch(scene.mudMaskBrush.gameObject, scene.mudMask, Stay);
+        Rest(scene.mudMaskButton, scene.mudMaskBrush.gameObject, scene.mudMask);
         Check("mudMask alpha 0; bar value 0");
+    }
+
+    /// <summary>Shows the tool if its button is on, presses and releases it, then rubs once.</summary>
+    static void Rest(GameObject button, GameObject tool, GameObject target)
+    {
+        Tap(button, tool);
+        Press(tool, true);
+        Press(tool, false);
+        Touch(tool, target, Stay);
     }
 }

@@ -165,7 +165,7 @@ namespace UnityEngine
 
     public class ParticleEmitter : Component
     {
-        public bool emit;
+        public bool emit = true;
         public int particleCount { get; private set; }
 
         // One burst counts as one particle here.
