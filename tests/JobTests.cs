@@ -186,19 +186,27 @@ public class JobTests
     {
         GameObject towel = scene.towel.gameObject;
         scene.PlayUntil("towel");
+        RunFor(1f);
         Tap(scene.towelButton, towel);
         Press(towel, true);
         Check("towelGesture hidden; loop sound towelSound");
+        Press(towel, false);
+        Check("loop sound stopped");
+        Press(towel, true);
+        Touch(towel, scene.waterDrops, Stay);
+        Check("waterDrops alpha 1.245; bar value 0.005");
         Rub(towel, Stay, scene.waterDrops);
         Check($"waterDrops alpha 0; treatment 3; {Off("towelButton")}; {On("waxStripButton")}; next1 shown; "
-            + "towel hidden; towel x 0.33; bar value 0; loop sound stopped");
+            + "towel hidden; towel x 0.33; bar value 0; loop sound stopped; shine bursts 52");
 
         scene.PlayUntil("towel 2");
         Tap(scene.towel2Button, towel);
         Press(towel, true);
+        Touch(towel, scene.waterDrops, Stay);
+        Check("waterDrops alpha 1; bar value 0.005; towel shown");
         Rub(towel, Stay, scene.waterDrops);
-        Check($"{Off("towel2Button")}; next3Buttons shown; next3Buttons tween True; "
-            + "bar hidden; towel hidden; towel x 0.48; loop sound stopped");
+        Check($"{Off("towel2Button")}; next3Buttons shown; next3Buttons tween True; bar hidden; bar value 0; "
+            + "towel hidden; towel x 0.48; loop sound stopped; shine bursts 57");
 
         towel.SetActive(true);
         scene.waterDrops.GetComponent<UITexture>().alpha = 1f;
@@ -364,18 +372,24 @@ public class JobTests
         scene.settings.gameObject.SendMessage("OnSettingsClicked");
         RunFor(1f);
         Check("home x 0; replay x 0; musicOn x 0; sound played button2Sound");
+        scene.settings.musicOff.SetActive(true);
+        RunFor(1f);
+        Check("musicOff x 0");
     }
 
-    [Fact]
-    public void SoundButtonTogglesTheVolumeAndItsIcons()
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(0.5f)]
+    public void SoundIconsFollowTheVolumeAndTheButtonTogglesIt(float volume)
     {
-        AudioListener.volume = 0f;
+        bool muted = volume == 0f;
+        AudioListener.volume = volume;
+        scene.settings.musicOn.SetActive(muted);
+        scene.settings.musicOff.SetActive(!muted);
         Engine.RunFrame(Step);
-        Check("musicOff shown; musicOn hidden");
+        Check($"musicOn {(muted ? "hidden" : "shown")}; musicOff {(muted ? "shown" : "hidden")}");
         scene.settings.gameObject.SendMessage("SoundOnBtnCallBack");
-        Check("volume 1; musicOff hidden; musicOn shown");
-        scene.settings.gameObject.SendMessage("SoundOnBtnCallBack");
-        Check("volume 0; musicOff shown; musicOn hidden");
+        Check($"volume {(muted ? 1 : 0)}; musicOn {(muted ? "shown" : "hidden")}; musicOff {(muted ? "hidden" : "shown")}");
     }
 
     [Fact]
