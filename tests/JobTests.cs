@@ -375,6 +375,9 @@ public class JobTests
         scene.settings.musicOff.SetActive(true);
         RunFor(1f);
         Check("musicOff x 0");
+        scene.settings.gameObject.SendMessage("OnSettingsClicked");
+        RunFor(1f);
+        Check("home x 1");
     }
 
     [Theory]
