@@ -48,6 +48,6 @@ void Report(string name, Func<int> step, params string[] always)
     Dictionary<string, string> now = scene.State();
     IEnumerable<string> changed = now.Where(item => before[item.Key] != item.Value || always.Contains(item.Key))
         .Select(item => $"{item.Key} {item.Value}");
-    Console.WriteLine($"{name}: {taken} frames; " + string.Join("; ", changed));
+    Console.WriteLine($"{name}: " + string.Join("; ", changed.Prepend($"{taken} frames")));
     before = now;
 }
