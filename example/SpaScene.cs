@@ -322,9 +322,7 @@ public class SpaScene
         Tap(waxStripButton, waxStripsOnScreen);
         for (int i = 0; i < waxStrips.Length; i++)
         {
-            Press(waxStrips[i].gameObject, true);
-            Touch(waxStrips[i].gameObject, hairs[i], "OnTriggerEnter");
-            Press(waxStrips[i].gameObject, false);
+            Drag(waxStrips[i].gameObject, hairs[i], "OnTriggerEnter");
         }
         return RunFor(7f);
     }
@@ -334,9 +332,7 @@ public class SpaScene
     {
         for (int i = 0; i < stones.Length; i++)
         {
-            Press(stones[i].gameObject, true);
-            Touch(stones[i].gameObject, stonePlaces[i], "OnTriggerStay");
-            Press(stones[i].gameObject, false);
+            Drag(stones[i].gameObject, stonePlaces[i], "OnTriggerStay");
         }
         return Rub(pressureStones, "OnTriggerStay");
     }
@@ -367,6 +363,14 @@ public class SpaScene
         {
             tool.SendMessage(message, other);
         }
+    }
+
+    /// <summary>Presses the tool, drops it on the target and releases it.</summary>
+    public static void Drag(GameObject tool, GameObject target, string message)
+    {
+        Press(tool, true);
+        Touch(tool, target, message);
+        Press(tool, false);
     }
 
     /// <summary>Holds the tool over its targets, a physics step and a frame at a time, while it is
