@@ -7,11 +7,11 @@ public class PressureStones : MonoBehaviour {
 	public GameObject pressureStones;
 	public GameObject tattoGrid;
 	public GameObject[] redCircles; 
-	bool flag = true;
+	bool completionPending = true;
 
 	void Start() {
 		Singleton<GameManager>.Instance.stonesCounter = 0;
-		flag = true;
+		completionPending = true;
 	}
 
 	void Update () {
@@ -23,10 +23,10 @@ public class PressureStones : MonoBehaviour {
 			timeBar.GetComponent<UIProgressBar>().value += 0.0007f;
 		}
 		
-		// The flag makes this completion step run only once, even though the bar stays above the
-		// threshold.
-		if(timeBar.GetComponent<UIProgressBar>().value > 0.999f && flag){
-			flag = false;
+		// completionPending makes this completion step run only once, even though the bar stays
+		// above the threshold.
+		if(timeBar.GetComponent<UIProgressBar>().value > 0.999f && completionPending){
+			completionPending = false;
 			Singleton<GameManager>.Instance.stonesCounter = 0;
 			EmitShineParticles.Instance.EmitTheParticles();
 			tattoGrid.SetActive(true);
