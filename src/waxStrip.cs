@@ -33,7 +33,7 @@ public class waxStrip : MonoBehaviour
             other.gameObject.GetComponent<BoxCollider>().enabled = false;
             this.gameObject.GetComponent<UIDragObject>().enabled = false;
             hair = other.gameObject;
-            Invoke("waxStrip1", 3f);
+            Invoke("PullWaxStrip", 3f);
             waxStripButton.GetComponent<UIButton>().isEnabled = false;
             waxStripButton.GetComponent<TweenScale>().enabled = false;
             progressBar.value += 0.166f;
@@ -41,11 +41,11 @@ public class waxStrip : MonoBehaviour
         }
 
     }
-    void waxStrip1()
+    void PullWaxStrip()
     {
         this.gameObject.GetComponent<UI2DSpriteAnimation>().Play();
         SoundManager.Instance.PlayWaxingSound();
-        Invoke("DisableTween", 1.2f);
+        Invoke("DropWaxStrip", 1.2f);
         // The count lives on GameManager because each strip destroys itself. After the sixth strip
         // (a count above 5), popping unlocks and the count resets to 0.
         GameManager.Instance.countWaxStrip++;
@@ -57,7 +57,7 @@ public class waxStrip : MonoBehaviour
             GameManager.Instance.countWaxStrip = 0;
         }
     }
-    void DisableTween()
+    void DropWaxStrip()
     {
         if (hair != null)
         {
