@@ -7,7 +7,7 @@ public class settings : MonoBehaviour
     /// <summary>
     /// This is true while the settings buttons are slid out; it starts closed.
     /// </summary>
-    bool isPressed = false;
+    bool isMenuOpen = false;
     public GameObject musicOn;
     public GameObject musicOff;
     bool soundPressed;
@@ -32,23 +32,23 @@ public class settings : MonoBehaviour
     {
         // Each click alternates between playing the four slide tweens forward and playing them in
         // reverse.
-        if (!isPressed)
+        if (!isMenuOpen)
         {
             home.GetComponent<TweenPosition>().PlayForward();
             replay.GetComponent<TweenPosition>().PlayForward();
             musicOn.GetComponent<TweenPosition>().PlayForward();
             musicOff.GetComponent<TweenPosition>().PlayForward();
             SoundManager.Instance.PlayButton2Sound();
-            isPressed = true;
+            isMenuOpen = true;
         }
-        else if (isPressed)
+        else if (isMenuOpen)
         {
             home.GetComponent<TweenPosition>().PlayReverse();
             replay.GetComponent<TweenPosition>().PlayReverse();
             musicOn.GetComponent<TweenPosition>().PlayReverse();
             musicOff.GetComponent<TweenPosition>().PlayReverse();
             SoundManager.Instance.PlayButton2Sound();
-            isPressed = false;
+            isMenuOpen = false;
         }
     }
     public void OnHomeButtonClicked()
