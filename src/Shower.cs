@@ -137,6 +137,6 @@ public class Shower : MonoBehaviour
         progressBar.value = 0f;
         // This final assignment is the one that takes effect. Converting the Vector2 to a Vector3
         // sets z to 0.
-        transform.position = new Vector2(initialPos.x,initialPos.y);
+        transform.position = initialPos;
     }
 }
