@@ -6,16 +6,16 @@ using static SpaScene;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test per job of ../shared/JOBS.md, then the rules they rest on; each drives a
-/// fresh example scene.</summary>
-public class JobTests
+/// <summary>One test per thing the game does, then the rules they rest on; each drives a fresh
+/// example scene.</summary>
+public class SpaTests
 {
     const string Stay = "OnTriggerStay";
     const string Enter = "OnTriggerEnter";
     readonly SpaScene scene;
     readonly GameManager gameManager;
 
-    public JobTests()
+    public SpaTests()
     {
         Engine.Reset();
         if (Chartboost.hasMoreApps(CBLocation.Default))
